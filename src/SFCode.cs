@@ -758,7 +758,7 @@ public class SFCode : MonoBehaviour
         Standard.ins.MBP.transform.Find("Camp").GetComponent<Button>().onClick.AddListener(Camp);
         Standard.ins.MBP.transform.Find("Inventory").GetComponent<Button>().onClick.RemoveAllListeners();
         Standard.ins.MBP.transform.Find("Inventory").GetComponent<Button>().onClick.AddListener(ToggleInventory);
-        Standard.ins.MBP.ShowBtns();
+        Standard.ins.MBP.ShowBtns("");
 
         if (Application.isEditor)
         {
@@ -2692,7 +2692,7 @@ public class SFCode : MonoBehaviour
             }
             else
             {
-                PlayerUnit.Anim();
+                PlayerUnit.Anim(0);
 
                 EventText.transform.parent.gameObject.SetActive(false);
                 if (Mode == "Map")

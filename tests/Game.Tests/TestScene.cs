@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// What every test starts from: a fresh engine with the opening scenes' builders, its own
+/// PlayerPrefs file, and Globals as the game starts them.
+/// </summary>
+public abstract class TestScene : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+
+    protected TestScene()
+    {
+        Scenes.Start();
+        PlayerPrefs.FilePath = prefs;
+        foreach (FieldInfo f in typeof(Globals).GetFields(BindingFlags.Public | BindingFlags.Static))
+            if (!f.IsLiteral && !f.IsInitOnly)
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+        typeof(Globals).TypeInitializer.Invoke(null, null);
+        Steamworks.SteamUserStats.Clear();
+    }
+
+    /// <summary>Loads a scene; Scenes.Builders says what it holds.</summary>
+    protected static void Open(string scene, float seconds = 0.2f)
+    {
+        Host.LoadScene(scene);
+        Host.Run(seconds);
+    }
+
+    protected static void Tap(KeyCode key)
+    {
+        Host.Press(key);
+        Host.Frame();
+        Host.Release(key);
+        Host.Frame();
+    }
+
+    public void Dispose() => File.Delete(prefs);
+}
