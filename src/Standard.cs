@@ -118,8 +118,8 @@ public class Standard : MonoBehaviour {                                         
         Globals.SceneName = SceneManager.GetActiveScene().name;
         print("------------------------------------------------------- SCENE: " + Globals.SceneName.ToUpper() + " -------------------------------------------------------");
 
-        // Stored as a percentage: 100 gives 1.0.
-        Globals.MouseSpeed = PlayerPrefs.GetInt("Options_Gamespeed", 100) * 0.01f;
+        // Stored in tenths, as Options stores it: 10 gives 1.0.
+        Globals.MouseSpeed = PlayerPrefs.GetInt("Options_MouseSpeed", 10) * 0.1f;
         // Also resets the physics step to 0.01 at normal speed.
         SetGameSpeed(1, true);
 

@@ -14,14 +14,17 @@ public abstract class TestScene : IDisposable
 {
     readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
+    /// <summary>Globals as the game starts them, taken before any test runs (the runtime runs a type initializer only once).</summary>
+    static readonly (FieldInfo field, object value)[] initial = Array.ConvertAll(
+        Array.FindAll(typeof(Globals).GetFields(BindingFlags.Public | BindingFlags.Static), f => !f.IsLiteral && !f.IsInitOnly),
+        f => (f, f.GetValue(null)));
+
     protected TestScene()
     {
         Scenes.Start();
         PlayerPrefs.FilePath = prefs;
-        foreach (FieldInfo f in typeof(Globals).GetFields(BindingFlags.Public | BindingFlags.Static))
-            if (!f.IsLiteral && !f.IsInitOnly)
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        typeof(Globals).TypeInitializer.Invoke(null, null);
+        foreach (var (f, value) in initial)
+            f.SetValue(null, value is System.Collections.IList ? Activator.CreateInstance(value.GetType()) : value);
         Steamworks.SteamUserStats.Clear();
     }
 
