@@ -175,10 +175,10 @@ public class MainMenu : MonoBehaviour
                 Globals.DayNum = 1;
                 print("Setting traits...");
                 // The first eight bounties draw traits only from the first eight list entries,
-                // removing each pick; this needs at least 15 traits.
+                // removing each pick.
                 for (int n = 0; n < 8; n++)
                 {
-                    int k = UnityEngine.Random.Range(0, 8);
+                    int k = UnityEngine.Random.Range(0, 8 - n);
                     Globals.Bounties[n].Trait = TraitsList[k];
                     TraitsList.RemoveAt(k);
                 }

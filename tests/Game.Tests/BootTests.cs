@@ -18,4 +18,19 @@ public class BootTests : TestScene
         Host.Run(1.5f);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void MusicVolumeZeroPlaysTheWindStingerInsteadOfTheTheme()
+    {
+        PlayerPrefs.SetInt("Options_VolumeMusic", 0);
+        Open("Boot");
+        Assert.True(GameObject.Find("StingerWind").GetComponent<AudioSource>().isPlaying);
+        Assert.False(GameObject.Find("MusicMainTheme").GetComponent<AudioSource>().isPlaying);
+
+        Scenes.Start();
+        PlayerPrefs.SetInt("Options_VolumeMusic", 3);
+        Open("Boot");
+        Assert.False(GameObject.Find("StingerWind").GetComponent<AudioSource>().isPlaying);
+        Assert.True(GameObject.Find("MusicMainTheme").GetComponent<AudioSource>().isPlaying);
+    }
 }
