@@ -79,7 +79,7 @@ namespace I2.Loc
         static List<List<string>> ParseCsv(string text)
         {
             var rows = new List<List<string>>();
-            using var parser = new TextFieldParser(new StringReader(text)) { HasFieldsEnclosedInQuotes = true };
+            using var parser = new TextFieldParser(new StringReader(text)) { HasFieldsEnclosedInQuotes = true, TrimWhiteSpace = false };
             parser.SetDelimiters(",");
             while (!parser.EndOfData) rows.Add(parser.ReadFields().ToList());
             return rows;
