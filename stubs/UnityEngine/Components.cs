@@ -3,6 +3,7 @@
 // blank placeholders; a Texture2D holds real pixels.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -112,7 +113,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => GameObject.Find("Main Camera")?.GetComponent<Camera>();
+        /// <summary>The first active camera tagged "MainCamera", else the object named "Main Camera".</summary>
+        public static Camera main => (Scene.Walk(false).FirstOrDefault(g => g.tag == "MainCamera" && g.GetComponent<Camera>() != null) ?? GameObject.Find("Main Camera"))?.GetComponent<Camera>();
         public float orthographicSize = 5;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
