@@ -371,6 +371,7 @@ public static class GameScene
         sfc.Inv.SFC = sfc;
         sfc.Inv.InvBtnsParent = Make("Buttons", inv.transform).transform;
         sfc.Inv.MI = Menu(inv, sfc.Inv.InvBtnsParent);
+        sfc.Inv.MI.UE_Back.AddPersistentListener(sfc.Inv.CloseInventory);
         sfc.Inv.InvBtnPrefab = Prefab(Button("Slot", null, null, null).gameObject);
         sfc.Inv.TxtName = Scenes.Text("TxtName", inv.transform);
         sfc.Inv.TxtDesc = Scenes.Text("TxtDesc", inv.transform);
@@ -385,6 +386,7 @@ public static class GameScene
         sfc.Store.SFC = sfc;
         var storeBtns = Make("Buttons", store.transform).transform;
         var storeMenu = Menu(store, storeBtns);
+        storeMenu.UE_Back.AddPersistentListener(sfc.StoreClose);
         for (int i = 0; i < 5; i++)
         {
             int item = i;
