@@ -18,7 +18,7 @@ namespace InControl
         DPadUp, DPadDown, DPadLeft, DPadRight,
     }
 
-    public enum Mouse { LeftButton, RightButton, MiddleButton }
+    public enum Mouse { LeftButton, RightButton }
 
     public abstract class BindingSource
     {
@@ -78,7 +78,6 @@ namespace InControl
         public abstract bool WasPressed { get; }
         public abstract bool WasReleased { get; }
         public static implicit operator bool(OneAxisInputControl c) => c.IsPressed;
-        public static implicit operator float(OneAxisInputControl c) => c.Value;
     }
 
     /// <summary>A device control: the host sets its value; pressed and released compare with the last frame.</summary>
@@ -121,7 +120,6 @@ namespace InControl
             }
         }
         public float X => Value.x;
-        public float Y => Value.y;
         public bool IsPressed => Value.magnitude > 0;
         public static implicit operator Vector2(TwoAxisInputControl c) => c.Value;
         public static implicit operator Vector3(TwoAxisInputControl c) => c.Value;

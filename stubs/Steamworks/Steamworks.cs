@@ -35,13 +35,11 @@ namespace Steamworks
     public static class SteamUserStats
     {
         static readonly HashSet<string> unlocked = new HashSet<string>();
-        /// <summary>How many times an achievement was stored, for the host to see that none is stored twice.</summary>
-        public static int Stores { get; private set; }
 
         public static bool GetAchievement(string name, out bool achieved) { achieved = unlocked.Contains(name); return true; }
         public static bool SetAchievement(string name) => unlocked.Add(name) || true;
-        public static bool StoreStats() { Stores++; return true; }
+        public static bool StoreStats() => true;
         /// <summary>Host side: forgets every achievement.</summary>
-        public static void Clear() { unlocked.Clear(); Stores = 0; }
+        public static void Clear() => unlocked.Clear();
     }
 }

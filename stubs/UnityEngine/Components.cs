@@ -61,7 +61,6 @@ namespace UnityEngine
     {
         public string playing;
         public bool Play() { playing = "default"; return true; }
-        public bool Play(string name) { playing = name; return true; }
     }
 
     public class ParticleSystem : Component
@@ -81,7 +80,6 @@ namespace UnityEngine
         public EmissionModule emission => emissionModule;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class Renderer : Component
@@ -101,7 +99,6 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[2];
         public bool useWorldSpace = true;
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public Vector3 GetPosition(int i) => positions[i];
         public void SetPosition(int i, Vector3 p) => positions[i] = p;
     }

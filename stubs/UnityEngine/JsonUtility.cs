@@ -15,8 +15,6 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             Fill(objectToOverwrite, JsonDocument.Parse(json).RootElement);
 
-        public static T FromJson<T>(string json) => (T)Read(typeof(T), JsonDocument.Parse(json).RootElement, null);
-
         public static string ToJson(object obj) => Write(obj).ToJsonString();
 
         static void Fill(object obj, JsonElement e)

@@ -40,10 +40,7 @@ namespace UnityEngine
         internal Object ShallowCopy() => (Object)MemberwiseClone();
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 
     public sealed class GameObject : Object
     {
