@@ -110,8 +110,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>The first active camera tagged "MainCamera", else the object named "Main Camera".</summary>
-        public static Camera main => (Scene.Walk(false).FirstOrDefault(g => g.tag == "MainCamera" && g.GetComponent<Camera>() != null) ?? GameObject.Find("Main Camera"))?.GetComponent<Camera>();
+        /// <summary>The first active camera tagged "MainCamera".</summary>
+        public static Camera main => Scene.Walk(false).FirstOrDefault(g => g.tag == "MainCamera" && g.GetComponent<Camera>() != null)?.GetComponent<Camera>();
         public float orthographicSize = 5;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)

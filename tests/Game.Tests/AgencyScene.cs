@@ -20,7 +20,9 @@ public static class AgencyScene
         Text("Statstxt", null);
         Text("DateTxt", null);
         Make("Chair", null);
-        Make("Main Camera", null, typeof(Camera)).transform.position = new Vector3(0, 0, -10);
+        var cam = Make("Main Camera", null, typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
         ac.Ambiance = Make("Ambiance", null).transform;
         foreach (var a in new[] { "Day", "Night", "Rain" })
             Make(a, ac.Ambiance).SetActive(false);
