@@ -56,7 +56,7 @@ namespace UnityEngine
             Attach(rect ? new RectTransform() : new Transform());
             foreach (var t in components)
                 if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
-            Scene.Add(this);
+            Scene.AddRoot(this);
         }
 
         // Used by the cloner: no transform, not in the scene yet.
@@ -291,7 +291,7 @@ namespace UnityEngine
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             copyGo.transform.SetParentRaw(parent);
-            Scene.Added(copyGo, parent);
+            if (parent == null) Scene.AddRoot(copyGo);
             if (copyGo.activeInHierarchy) Scene.Awaken(copyGo);
             return map[original];
         }
