@@ -18,6 +18,9 @@ public static class Scenes
     /// <summary>What each scene holds beyond the common objects, by scene name.</summary>
     public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
 
+    /// <summary>The mixer asset, one for every scene.</summary>
+    static AudioMixer mixer;
+
     /// <summary>A fresh engine: empty scene, the fade prefabs, and the builders of the opening scenes.</summary>
     public static void Start()
     {
@@ -25,6 +28,7 @@ public static class Scenes
         SceneManager.sceneLoaded -= Build;
         SceneManager.sceneLoaded += Build;
         Builders.Clear();
+        mixer = new AudioMixer();
         Builders["Boot"] = Boot;
         Builders["Language"] = Language;
         Builders["Menu"] = Menu;
@@ -91,7 +95,7 @@ public static class Scenes
         var standard = stuff.GetComponent<Standard>();
         Data(standard, "Standard");
         standard.SC = stuff.GetComponent<SaveCode>();
-        standard.mixerMaster = new AudioMixer();
+        standard.mixerMaster = mixer;
         standard.Volume = new VolumeProfile();
         standard.Volume.Add<LiftGammaGain>();
         standard.Volume.Add<ColorAdjustments>();

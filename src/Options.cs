@@ -19,7 +19,7 @@ public class Options : MonoBehaviour
     {
         SetScreenshake(PlayerPrefs.GetInt("Options_Screenshake", 1));
         SetVibration(PlayerPrefs.GetInt("Options_Vibration", 1));
-        SetMouseSpeed(PlayerPrefs.GetInt("Options_MouseSpeed", 100));
+        SetMouseSpeed(PlayerPrefs.GetInt("Options_MouseSpeed", 10));
         SetGamepadMove(PlayerPrefs.GetString("Options_GamepadMove", "GamepadDirect"));
         SetVolume(PlayerPrefs.GetInt("Options_Volume", 10));
         SetVolumeSound(PlayerPrefs.GetInt("Options_VolumeSound", 10));
@@ -392,6 +392,7 @@ public class Options : MonoBehaviour
             btnFPS.transform.GetChild(0).gameObject.SetActive(true);//60,120,30
             btnFPS.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = i.ToString();
         }
+        PlayerPrefs.SetInt("Options_Vsync", QualitySettings.vSyncCount);
 
         Application.targetFrameRate = i;
     }

@@ -67,6 +67,10 @@ public class Standard : MonoBehaviour {                                         
         }
 
         Globals.actions = MyCharacterActions.CreateWithDefaultBindings();
+        if (PlayerPrefs.HasKey("Bindings"))
+        {
+            Globals.actions.Load(PlayerPrefs.GetString("Bindings"));
+        }
 
         // Looked up first so only one DontDestroyOnLoad copy survives across scene loads.
         PermanentThings = GameObject.Find("PermanentThings");

@@ -173,6 +173,15 @@ public class MenuTests : TestScene
         GameObject.Find("ControlsCanvas").GetComponent<Controls>().SaveBindings();
         Assert.Contains("Key:K", PlayerPrefs.GetString("Bindings"));
 
+        // The saved bindings hold in the next scene, and after a restart on the same PlayerPrefs file.
+        Open("Menu");
+        Assert.Equal("K", Globals.actions.Camp.Bindings[1].Name);
+        Scenes.Start();
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+        Open("Menu");
+        Assert.Equal("K", Globals.actions.Camp.Bindings[1].Name);
+
+        Scenes.Builders["Controls"] = Controls;
         Open("Controls");
         Assert.Equal("K", Globals.actions.Camp.Bindings[1].Name);
         // Saving always writes Left and Right back as A and D.

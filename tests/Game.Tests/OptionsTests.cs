@@ -39,12 +39,13 @@ public class OptionsTests : TestScene
     [Fact]
     public void EachSettingIsStoredAppliedShownAndReadBackByTheNextOptionsScreen()
     {
-        PlayerPrefs.SetInt("Options_MouseSpeed", 14);
         var o = OpenOptions();
+        Assert.Equal("< 1 >", Label(o.btnMouseSpeed, 1));
         for (int i = 0; i < 5; i++) o.Volume(0);
         o.VolumeSound(0); o.VolumeSound(0);
         o.VolumeMusic(0);
-        o.Screenshake(); o.Vibration(); o.MouseSpeed(1); o.GamepadMove();
+        o.Screenshake(); o.Vibration(); o.GamepadMove();
+        for (int i = 0; i < 5; i++) o.MouseSpeed(1);
         o.Resolution(0); o.Fullscreen(); o.CamMode();
         Assert.Equal(-6.02f, Mixer(o, "MasterVol"), 0.01f);
         Assert.Equal("5", Label(o.btnVolume));
@@ -67,9 +68,12 @@ public class OptionsTests : TestScene
             Assert.Equal(fps == 0 ? 1 : 0, QualitySettings.vSyncCount);
         }
 
-        // The next scene's Standard hands the stored mouse speed on.
+        // The next scene's Standard hands the stored mouse speed and FPS on, on the same mixer.
         Open("Menu");
         Assert.Equal(1.5f, Globals.MouseSpeed, 0.001f);
+        Assert.Equal((120, 0), (Application.targetFrameRate, QualitySettings.vSyncCount));
+        GameObject.Find("StandardStuff").GetComponent<Standard>().mixerMaster.GetFloat("MasterVol", out float master);
+        Assert.Equal(-6.02f, master, 0.01f);
 
         Globals.ScreenShake = Globals.Vibration = true;
         Globals.CamMode = "Normal";
