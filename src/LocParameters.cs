@@ -2,7 +2,7 @@ namespace I2.Loc
 {
     /// <summary>
     /// The values that translations show through {[Name]} tokens; scripts set a field just before
-    /// building the text that uses it.
+    /// building the text that uses it. Floats show seven significant digits, as Unity prints them.
     /// </summary>
     public class LocParameters : RegisterGlobalParameters
     {
@@ -19,9 +19,9 @@ namespace I2.Loc
         {
             switch (ParamName)
             {
-                case "Gold": return Gold.ToString();
-                case "Num": return Num.ToString();
-                case "Time": return Time.ToString();
+                case "Gold": return Gold.ToString("G7");
+                case "Num": return Num.ToString("G7");
+                case "Time": return Time.ToString("G7");
                 case "Energy": return Energy.ToString();
                 case "Item": return Item;
                 case "Pronoun": return Pronoun;

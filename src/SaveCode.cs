@@ -19,7 +19,7 @@ public class SaveCode : MonoBehaviour
     class SaveData
     {
         public int Version;
-        public int DayNum;
+        public int DayNum = 1;
         public int LastAgencyDay;
         public int XP;
         public float Morality;

@@ -147,7 +147,7 @@ public class WinScreen : MonoBehaviour
         // Thresholds are strict: a stat must exceed the number, not reach it.
         if (Globals.Stats[1] > 400000) { Standard.ins.UnlockSteamAchievement("ach_WandrinStar"); }
         if (Globals.Stats[4] > 20) { Standard.ins.UnlockSteamAchievement("ach_WonDuels"); }
-        if (Globals.Stats[5] > 200 || Globals.Stats[6] > 200) { Standard.ins.UnlockSteamAchievement("ach_Gambler"); }
+        if (Globals.Stats[5] > 200 || System.Math.Abs(Globals.Stats[6]) > 200) { Standard.ins.UnlockSteamAchievement("ach_Gambler"); }
         if (Globals.Stats[8] > 30) { Standard.ins.UnlockSteamAchievement("ach_Coffee"); }
         if (Globals.Stats[11] > 50000) { Standard.ins.UnlockSteamAchievement("ach_Dark"); }
         if (Globals.Stats[13] > 3) { Standard.ins.UnlockSteamAchievement("ach_GiveUp"); }

@@ -184,8 +184,8 @@ public class AgencyTests : TestScene
         bank.StartOver();
         Host.Run(1.2f);
         Assert.Equal("Agency", SceneManager.GetActiveScene().name);
-        Assert.Equal((0, 0, 20f), (Globals.DayNum, Globals.StatMissions, Globals.TotalBudget));
-        Assert.True(GameObject.Find("GameStuff").GetComponent<AgencyCode>().Menus[0].activeSelf);
+        Assert.Equal((1, 0, 20f), (Globals.DayNum, Globals.StatMissions, Globals.TotalBudget));
+        Assert.True(GameObject.Find("GameStuff").GetComponent<AgencyCode>().Menus[2].activeSelf);
 
         ac = Arrive(() => { Globals.DayNum = 61; Globals.LastAgencyDay = 61; Globals.TotalBudget = 1500; });
         SaveCheckpoint();
@@ -289,7 +289,7 @@ public class AgencyTests : TestScene
         ac.HuntEdward();
         Host.Run(1.2f);
         Assert.Equal("Perks", SceneManager.GetActiveScene().name);
-        Assert.Equal((29, 71, 70), (Globals.ActiveBounty, Globals.DayNum, Globals.LastAgencyDay));
+        Assert.Equal((29, 71, 70, 2), (Globals.ActiveBounty, Globals.DayNum, Globals.LastAgencyDay, Globals.Bounties[29].Territory));
     }
 
     [Fact]

@@ -106,12 +106,12 @@ public class EndTests : TestScene
         {
             Globals.ActiveBounty = 0;
             Globals.DayNum = 30;
-            Globals.Stats[1] = 400001; Globals.Stats[4] = 20; Globals.Stats[6] = 201; Globals.Stats[8] = 31; Globals.Stats[11] = 50000; Globals.Stats[13] = 4;
+            Globals.Stats[1] = 400001; Globals.Stats[4] = 20; Globals.Stats[6] = -201; Globals.Stats[8] = 31; Globals.Stats[11] = 50000; Globals.Stats[13] = 4;
         }, 0.5f);
         var w = GameObject.Find("WinScreen").GetComponent<WinScreen>();
         Assert.False(w.HeaderTxt.gameObject.activeSelf);
         Assert.Equal("BOUNTY CAUGHT\r\n\r\nYOU NEED 3 DAYS TO RECOVER", w.HeaderTxt.text);
-        Assert.Equal("Bounty\nSpeed\nDays (5 a day)", w.XPitems.text);
+        Assert.Equal("Bounty\nSpeed\nDays (5)", w.XPitems.text);
         Assert.Equal("200XP\n50XP\n100XP", w.XPnums.text);
         Assert.Equal("350XP", w.XPtotal.text);
         Assert.Equal("Bounty\nGold at 20 a piece\nOther", w.Moneyitems.text);

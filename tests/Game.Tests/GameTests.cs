@@ -116,8 +116,8 @@ public class GameTests : TestScene
         GameScene.Click(town + (start - town).normalized);
         GameScene.RideOn();
         Assert.Equal(2, sfc.Days);
-        Assert.Equal(1, Globals.DayNum);
-        Assert.Equal(100, Globals.DayHistory[1]);
+        Assert.Equal(2, Globals.DayNum);
+        Assert.Equal(100, Globals.DayHistory[2]);
         Assert.Equal("Day 2 / 5", GameObject.Find("DayTxt").GetComponent<TMPro.TextMeshProUGUI>().text);
 
         // Stop (the right mouse button) halts a ride where it is.

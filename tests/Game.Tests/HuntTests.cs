@@ -317,9 +317,11 @@ public class HuntTests : TestScene
         Assert.Equal(65, sfc.Player.Energy);
         Assert.Equal("Map", sfc.Mode);
         float gold = sfc.Gold, info = sfc.Info;
+        occ.Occuraces[1].Min = 13; occ.Occuraces[1].Max = 14;
         Happen(1);
         occ.Yes();
-        Assert.InRange(sfc.Gold - gold, 0.5f, 2);
+        Assert.Equal(1.3f, sfc.Gold - gold, 4);
+        Assert.Equal("You found 1.3 gold", GameObject.Find("PromptTxt").GetComponent<TextMeshProUGUI>().text);
         Happen(2);
         occ.Yes();
         Assert.InRange(sfc.Info - info, 3, 7);
