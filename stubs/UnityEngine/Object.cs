@@ -130,6 +130,9 @@ namespace UnityEngine
         /// <summary>Where print and Debug.Log go; null keeps them quiet.</summary>
         public static Action<string> Sink = null;
         public static void Log(object message) => Sink?.Invoke(message?.ToString());
+        /// <summary>The exceptions logged, for the host to read.</summary>
+        public static readonly List<Exception> Logged = new List<Exception>();
+        public static void LogException(Exception exception) { Logged.Add(exception); Console.Error.WriteLine(exception); }
     }
 
     public class Transform : Component, IEnumerable

@@ -73,8 +73,12 @@ namespace UnityEngine
         public float inertia = 1;
         float still;
 
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) =>
+        /// <summary>As in Unity, a force wakes a sleeping body.</summary>
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
+        {
+            still = 0;
             angularVelocity += torque / inertia * Mathf.Rad2Deg * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
+        }
 
         /// <summary>One physics step: drag as Box2D applies it, the turn, and sleep below 2 degrees a second.</summary>
         internal void Step(float dt)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's audio mixer, render-pipeline volume overrides, sprite shapes and video namespace:
-// each keeps the values the game sets; nothing is heard or drawn.
+// each keeps the values the game sets (a sprite shape's collider follows its spline); nothing is heard or drawn.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Audio
 {
@@ -67,9 +68,16 @@ namespace UnityEngine.U2D
         }
     }
 
-    public class SpriteShapeController : Component
+    public class SpriteShapeController : MonoBehaviour
     {
         public Spline spline = new Spline();
+
+        // As in Unity, the shape's polygon collider follows its spline, in the shape's local space.
+        void LateUpdate()
+        {
+            var poly = GetComponent<PolygonCollider2D>();
+            if (poly != null) poly.points = Enumerable.Range(0, spline.GetPointCount()).Select(i => (Vector2)spline.GetPosition(i)).ToArray();
+        }
     }
 
     public class SpriteShapeRenderer : Renderer { }

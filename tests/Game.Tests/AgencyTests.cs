@@ -348,6 +348,15 @@ public class AgencyTests : TestScene
         Assert.Equal(perks.perkNum, perks.Slices.Select(s => s.id));
         Assert.Equal(Standard.ins.Perks[perks.perkNum[0]].Name, perks.Slices[0].Title.text);
         Host.Frame();
+        // Before the spin, Right turns the wheel, also once it has come to rest.
+        Host.Run(0.6f);
+        float rest = perks.WheelRB.transform.eulerAngles.z;
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(1.5f);
+        Host.Release(KeyCode.RightArrow);
+        float turned = (rest - perks.WheelRB.transform.eulerAngles.z + 360) % 360;
+        Assert.InRange(turned, 5, 90);
+        Host.Run(1.5f);
         perks.Spin();
         Host.Run(1f);
         Assert.InRange(perks.WheelRB.angularVelocity, 80, 150);

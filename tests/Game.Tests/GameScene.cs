@@ -81,15 +81,17 @@ public static class GameScene
 
     /// <summary>Puts the player 0.4 from a place (on the side of the map's centre), lets the fog clear,
     /// clicks the place and rides there: the arrival is the game's own. The pointer then moves back to
-    /// where the player stood: arriving at a dig site under the pointer throws in SFCode.Update (Scavenge
-    /// switches the site's collider off before the hover check raycasts for it; Unity would log that).</summary>
-    public static void GoTo(GameObject place)
+    /// where the player stood, unless it <paramref name="stays"/>: while the pointer is on a dig site after
+    /// arriving there, SFCode.Update throws each frame (Scavenge switches the site's collider off before the
+    /// hover check raycasts for it), which Unity logs.</summary>
+    public static void GoTo(GameObject place, bool stays = false)
     {
         Vector3 p = place.transform.position, from = p - new Vector3(p.x > 0 ? 0.4f : -0.4f, 0, 0);
         SFC.PlayerOnMap.position = from;
         Host.Run(0.15f);
         Click(p);
-        Host.MoveMouse(Camera.main.WorldToScreenPoint(from));
+        if (!stays)
+            Host.MoveMouse(Camera.main.WorldToScreenPoint(from));
         RideOn();
     }
 
@@ -139,10 +141,13 @@ public static class GameScene
         map.ItemOnGroundPrefab = new[] { null, Prefab(treasure), Prefab(Make("DugHole", null, typeof(SpriteRenderer))) };
         map.LandscapeObjects = new[] { Prefab(Make("BulletHole", null, typeof(SpriteRenderer))), Prefab(Make("BrawlDust", null, typeof(SpriteRenderer))) };
         var bit = Tag(Make("TerrainBit", null, typeof(SpriteShapeRenderer), typeof(SpriteShapeController), typeof(PolygonCollider2D), typeof(TerrainShape)), "Rough", Terrain);
-        bit.transform.localScale = new Vector3(2, 2, 1);
+        // Eight slices turned 45 degrees apart clockwise from the top (the order TerrainShape's shifts use), each with its point.
         bit.GetComponent<TerrainShape>().Slices = Enumerable.Range(0, 8).Select(i => Make("Slice" + i, bit.transform).transform).ToArray();
         foreach (Transform slice in bit.GetComponent<TerrainShape>().Slices)
+        {
+            slice.localRotation = Quaternion.Euler(0, 0, -45 * slice.GetSiblingIndex());
             Make("Point", slice);
+        }
         map.TerrainBitsPrefab = Prefab(bit);
 
         BuildUnits(sfc, map, fow);

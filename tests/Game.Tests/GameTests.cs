@@ -100,6 +100,22 @@ public class GameTests : TestScene
         Assert.InRange(ridden, 2 / 0.54f - 0.2f, 2 / 0.36f + 0.2f);
         Assert.Equal(100 - ridden, sfc.Player.Energy, 2);
 
+        // The rough ground is a terrain bit's drawn shape: at its middle, away from the bit's own position, the ride is rough.
+        Transform bit = GameObject.Find("TerrainBits").transform.GetChild(0);
+        var spline = bit.GetComponent<UnityEngine.U2D.SpriteShapeController>().spline;
+        Vector2 middle = Vector2.zero;
+        for (int i = 0; i < spline.GetPointCount(); i++)
+            middle += (Vector2)bit.TransformPoint(spline.GetPosition(i)) / spline.GetPointCount();
+        Assert.True(Vector2.Distance(middle, bit.position) > 1);
+        sfc.PlayerOnMap.position = middle - new Vector2(0.5f, 0);
+        Host.Run(0.15f);
+        GameScene.Click(middle + new Vector2(0.5f, 0));
+        float rode = sfc.TravelTime;
+        Host.Frame(0.05f);
+        Assert.Equal("Rough", sfc.PlayerUnit.TerrainHit.collider.tag);
+        Assert.Equal(Speed["Rough"] * 0.05f, sfc.TravelTime - rode, 4);
+        GameScene.RideOn();
+
         // Go on a road: the ride reaches it, then follows the road, here toward the town (the arrow points there).
         LineRenderer road = sfc.Map.RoadLR.First(r => r.gameObject.activeSelf);
         Vector2 town = road.GetPosition(0), end = road.GetPosition(1);
@@ -173,9 +189,16 @@ public class GameTests : TestScene
         {
             Item hidden = site.GetComponent<PlaceInfo>().ObjectToFind;
             float gold = sfc.Gold;
-            GameScene.GoTo(site);
+            // At the first site the pointer stays on it: on arrival SFCode.Update throws, Unity logs it and the dig goes on.
+            GameScene.GoTo(site, stays: hidden == null);
             for (int i = 0; i < 300 && sfc.Mode != "Map"; i++)
                 Host.Frame();
+            if (hidden == null)
+            {
+                Assert.NotEmpty(Debug.Logged);
+                Assert.All(Debug.Logged, e => Assert.IsType<System.NullReferenceException>(e));
+                Debug.Logged.Clear();
+            }
             Assert.True(site.GetComponent<PlaceInfo>().Used);
             Assert.Equal(site.GetComponent<PlaceInfo>().UsedSprite, site.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
             if (hidden == null)

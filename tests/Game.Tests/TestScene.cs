@@ -26,6 +26,7 @@ public abstract class TestScene : IDisposable
         foreach (var (f, value) in initial)
             f.SetValue(null, value is System.Collections.IList ? Activator.CreateInstance(value.GetType()) : value);
         Steamworks.SteamUserStats.Clear();
+        Debug.Logged.Clear();
     }
 
     /// <summary>Loads a scene; Scenes.Builders says what it holds.</summary>
@@ -43,5 +44,10 @@ public abstract class TestScene : IDisposable
         Host.Frame();
     }
 
-    public void Dispose() => File.Delete(prefs);
+    /// <summary>Fails the test if a script's message threw during a frame (Unity would have logged it) and the test did not clear it.</summary>
+    public void Dispose()
+    {
+        File.Delete(prefs);
+        Assert.Empty(Debug.Logged);
+    }
 }
