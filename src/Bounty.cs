@@ -547,7 +547,7 @@ public class Bounty : MonoBehaviour
                         transform.localPosition = Vector2.Lerp(WayPoints[0], WayPoints[1], TravelTime / Distance);
                     }
                 }
-                if (Agitation == 0)
+                if (Agitation <= 0)
                 {
                     CurrentAnim = 0;
                 }

@@ -152,8 +152,8 @@ public class Confrontation : MonoBehaviour
         {
             SilBounty.SetActive(true);
 
-            // Hours strictly between 18 and 21 or 3 and 6 use background 1, late night uses 2 and
-            // the rest use 0. Active weather of type 1 or 2 swaps in 3, or 4 at night.
+            // Hours strictly between 18 and 21 or 3 and 6 use background 1, late night from 21 to 3
+            // uses 2 and the rest use 0. Active weather of type 1 or 2 swaps in 3, or 4 at night.
             if ((SFC.Hour > 18 && SFC.Hour < 21) || (SFC.Hour > 3 && SFC.Hour < 6))
             {
                 if (SFC.WeatherTimer > 0)
@@ -172,7 +172,7 @@ public class Confrontation : MonoBehaviour
                     ShowdownBG.GetComponent<Image>().sprite = BGsprites[1];
                 }
             }
-            else if ((SFC.Hour > 21 && SFC.Hour < 25) || (SFC.Hour > 0 && SFC.Hour < 3))
+            else if ((SFC.Hour >= 21 && SFC.Hour < 25) || (SFC.Hour >= 0 && SFC.Hour <= 3))
             {
                 if (SFC.WeatherTimer > 0)
                 {
@@ -393,15 +393,18 @@ public class Confrontation : MonoBehaviour
             // reaches 2.
             if (ConfrontTimer < 1)
             {
-                // Between 1.1 and 2 the shooter shows the reload, or raises the gun with a swoosh.
-                // The cock sound plays once after the swoosh ends.
+                // Between 1.1 and 2 the shooter shows the reload, whose sound starts once, or raises
+                // the gun with a swoosh. The cock sound plays once after the swoosh ends.
                 if (PlayerShootTimer > 1.1f && PlayerShootTimer < 2)
                 {
                     if (PlayerClip == 0)
                     {
                         ReloadIcon[0].SetActive(true);
-                        GunfirePoint[0].GetChild(0).GetComponent<AudioSource>().clip = PlayerAudioReload;
-                        GunfirePoint[0].GetChild(0).GetComponent<AudioSource>().Play();
+                        if (GunfirePoint[0].GetChild(0).GetComponent<AudioSource>().clip != PlayerAudioReload)
+                        {
+                            GunfirePoint[0].GetChild(0).GetComponent<AudioSource>().clip = PlayerAudioReload;
+                            GunfirePoint[0].GetChild(0).GetComponent<AudioSource>().Play();
+                        }
                     }
                     else if (SFC.HunterACclip != 22)
                     {
@@ -421,8 +424,11 @@ public class Confrontation : MonoBehaviour
                     if (BountyClip == 0)
                     {
                         ReloadIcon[1].SetActive(true);
-                        GunfirePoint[1].GetChild(0).GetComponent<AudioSource>().clip = BountyAudioReload;
-                        GunfirePoint[1].GetChild(0).GetComponent<AudioSource>().Play();
+                        if (GunfirePoint[1].GetChild(0).GetComponent<AudioSource>().clip != BountyAudioReload)
+                        {
+                            GunfirePoint[1].GetChild(0).GetComponent<AudioSource>().clip = BountyAudioReload;
+                            GunfirePoint[1].GetChild(0).GetComponent<AudioSource>().Play();
+                        }
                     }
                     else if (SilBountyAC.GetInteger("state") != 22)
                     {

@@ -133,6 +133,7 @@ public class Inventory : MonoBehaviour
             TxtName.text = GlobFunc.Loc("Items/Empty");
             TxtDesc.text = "";
             TxtTime.gameObject.SetActive(false);
+            EnergyAdd.sizeDelta = new Vector2(0, 15);
 
             Img.sprite = ImgEmpty;
         }

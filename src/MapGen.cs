@@ -109,9 +109,9 @@ public class MapGen : MonoBehaviour
             GameObject PlaceInstance = Instantiate(PlacePrefab[1], TownsParent);
             PlaceInstance.transform.localPosition = randPos;
             Towns.Add(PlaceInstance);
+            //Keep track of town to not put objects on it or too close
+            ObjLocs.Add(randPos);
         }
-        //Keep track of town to not put objects on it or too close
-        ObjLocs.Add(randPos);
 
         if (Towns.Count > 0)
         {
@@ -148,7 +148,7 @@ public class MapGen : MonoBehaviour
 
             // The clamp keeps the count between 1 and 4. The loop needs this to end, because there
             // are only four distinct roads to pick.
-            int RAmount = Mathf.Clamp(Random.Range(Territory.RoadMin, Territory.RoadMax), 1, 4);
+            int RAmount = Mathf.Clamp(Random.Range(Territory.RoadMin, Territory.RoadMax + 1), 1, 4);
             List<GameObject> RandomNewRoads = new List<GameObject>();
 
             while (RandomNewRoads.Count < RAmount)
@@ -222,12 +222,18 @@ public class MapGen : MonoBehaviour
         {
             // Two random picks can land on the same farm or vantage, so fewer distinct spots may
             // be revealed.
-            FOW.MakeHole(Farms[Random.Range(0, Farms.Count)].transform.position, 0.5f);
-            FOW.MakeHole(Farms[Random.Range(0, Farms.Count)].transform.position, 0.5f);
-            FOW.MakeHole(Vantages[Random.Range(0, Vantages.Count)].transform.position, 0.5f);
-            FOW.MakeHole(Vantages[Random.Range(0, Vantages.Count)].transform.position, 0.5f);
+            if (Farms.Count > 0)
+            {
+                FOW.MakeHole(Farms[Random.Range(0, Farms.Count)].transform.position, 0.5f);
+                FOW.MakeHole(Farms[Random.Range(0, Farms.Count)].transform.position, 0.5f);
+            }
+            if (Vantages.Count > 0)
+            {
+                FOW.MakeHole(Vantages[Random.Range(0, Vantages.Count)].transform.position, 0.5f);
+                FOW.MakeHole(Vantages[Random.Range(0, Vantages.Count)].transform.position, 0.5f);
+            }
 
-            if (Random.Range(0, 100) < 20)
+            if (Random.Range(0, 100) < 20 && Towns.Count > 0)
             {
                 FOW.MakeHole(Towns[0].transform.position, 0.5f);
             }

@@ -41,6 +41,11 @@ public class OccuranceCode : MonoBehaviour
         }
 
 
+        //Once none is left to pick, every occurance can happen again.
+        if (Occuraces.TrueForAll(o => o.Chapter != 1 || ExperiencedAlready.Contains(o.NumberInList) || (o.ItemPickup && Globals.Inventory.Count == Globals.InventorySize)))
+        {
+            ExperiencedAlready.Clear();
+        }
         //Pick random occurance out of the available ones.
         int n = Random.Range(0, Occuraces.Count);
         while (Occuraces[n].Chapter != 1 || ExperiencedAlready.Contains(n) || (Occuraces[n].ItemPickup && Globals.Inventory.Count == Globals.InventorySize))

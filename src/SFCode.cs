@@ -611,7 +611,7 @@ public class SFCode : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             GameObject bob = Instantiate(SilGroundPrefab, Silhouettes);
-            bob.GetComponent<Image>().sprite = SilGroundSprite[Random.Range(0, SilGroundSprite.Length - 1)];
+            bob.GetComponent<Image>().sprite = SilGroundSprite[Random.Range(0, SilGroundSprite.Length)];
             bob.transform.localPosition = new Vector3(Random.Range(-400, 400), 40, 0);
             SilGround.Add(bob);
         }
@@ -1226,7 +1226,7 @@ public class SFCode : MonoBehaviour
                     AddGold(randomGold);
                     Standard.ins.LocParam.Gold = randomGold;
                     SetPrompt(GlobFunc.LocString("Game/FoundGold"));
-                    RandomGoldChance = 25;
+                    RandomGoldChance = RandomGoldChanceDefault;
                 }
                 else
                 {
@@ -2199,7 +2199,7 @@ public class SFCode : MonoBehaviour
                     }
                     CursorPos = PlayerOnMap.transform.position + new Vector3(0.2f, -0.2f, 0);
                     
-                    if (Globals.StatMissions == 0)
+                    if (Globals.StatMissions == 1)
                     {
                         CtrlsTut.SetActive(true);
                         CtrlsTutReminder.SetActive(true);
@@ -3198,12 +3198,12 @@ public class SFCode : MonoBehaviour
                     if (RandomChance(20)) //Make silhouette ground
                     {
                         GameObject bob = Instantiate(SilGroundPrefab, Silhouettes);
-                        bob.GetComponent<Image>().sprite = SilGroundSprite[Random.Range(0, SilGroundSprite.Length - 1)];
+                        bob.GetComponent<Image>().sprite = SilGroundSprite[Random.Range(0, SilGroundSprite.Length)];
                         bob.transform.localPosition = new Vector3(650, 40, 0);
                         SilGround.Add(bob);
                     }
                     SilSpawnTime = TravelTime + 0.3f;
-                    for (int i = 0; i < SilGround.Count; i++) //Delete silhouettes outside of view
+                    for (int i = SilGround.Count - 1; i >= 0; i--) //Delete silhouettes outside of view
                     {
                         if (Mathf.Abs(SilGround[i].transform.localPosition.x) > 651)
                         {
@@ -3605,7 +3605,7 @@ public class SFCode : MonoBehaviour
         {
             Ride(false);
         }
-        else
+        else if (WayPoints.Count > 1)
         {
             Ride(true);
         }

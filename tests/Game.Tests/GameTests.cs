@@ -66,6 +66,17 @@ public class GameTests : TestScene
         Host.Run(4.1f);
         Assert.Equal("Map", sfc.Mode);
         Near(corner, GameObject.Find("MapCamPivot").transform.position, 0.01f);
+
+        // The scout's perk on a territory without towns or farms still clears the fog at the vantages.
+        sfc = GameScene.Hunt(0, () => { Globals.Perks.Add(10); Globals.Bounties[0].Territory = 0; }, seed: 6, extend: _ =>
+        {
+            TerritoryInfo empty = GameObject.Find("StandardStuff").GetComponent<Standard>().Territories[0];
+            (empty.Towns, empty.FarmsMax) = (0, 0);
+        });
+        Assert.Empty(sfc.Map.Towns);
+        Assert.Equal(0, GameObject.Find("Farms").transform.childCount);
+        Assert.Contains(sfc.Map.Vantages, v => sfc.FOW.CheckPixel(v.transform.position).a == 1);
+        Assert.Equal("Map", sfc.Mode);
     }
 
     /// <summary>Speed per world second on each terrain, at Speed 2 (x1.2): road 0.9, rough 0.3, other 0.45.</summary>
@@ -145,6 +156,10 @@ public class GameTests : TestScene
         Assert.False(sfc.Player.Traveling);
         Assert.Empty(sfc.WayPoints);
         Assert.Equal(stopped, sfc.PlayerOnMap.position);
+
+        // With no path drawn, Space has nowhere to ride.
+        Tap(KeyCode.Space);
+        Assert.False(sfc.Player.Traveling);
     }
 
     [Fact]

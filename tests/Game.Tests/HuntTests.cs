@@ -386,5 +386,9 @@ public class HuntTests : TestScene
         var expected = occ.Occuraces.Where(o => o.Chapter == 1 && !o.ItemPickup).Select(o => o.Name);
         Assert.Equal(expected.OrderBy(n => n), picked.OrderBy(n => n));
         Assert.Contains("Vigilantes", picked);
+
+        // With every one of them done, they can all happen again.
+        occ.SomethingHappens();
+        Assert.Contains(Shown(occ).Name, expected);
     }
 }

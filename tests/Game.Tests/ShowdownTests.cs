@@ -134,6 +134,25 @@ public class ShowdownTests : TestScene
         Assert.False(b.Unit.IsVisible);
         Assert.True(Vector2.Distance(sfc.BountyOnMap.position, player) > Vector2.Distance(at, player));
         Assert.Equal("Speed", Globals.Bounties[0].InfoFound);
+
+        // In a fresh hunt, seen close by in the open it panics; left out of its flight range while time runs (the
+        // rifle aims), it calms down and stands idle.
+        sfc = Hunt();
+        b = sfc.Bounty;
+        sfc.FOW.RevealMap();
+        player = sfc.PlayerOnMap.position * 0.5f;
+        sfc.PlayerOnMap.position = player;
+        foreach (float away in new[] { 2, 2.75f })
+        {
+            sfc.BountyOnMap.position = player - player.normalized * away;
+            b.SetDest(sfc.BountyOnMap.position);
+            Host.Run(0.3f);
+        }
+        Assert.Equal(1, b.Unit.AC.GetInteger("state"));
+        sfc.ToggleSnipe();
+        Host.Run(9);
+        Assert.True(b.Unit.IsVisible);
+        Assert.Equal(0, b.Unit.AC.GetInteger("state"));
     }
 
     [Fact]
@@ -238,14 +257,27 @@ public class ShowdownTests : TestScene
         Assert.Equal(State.BountyShot, Globals.CurrentState);
         Assert.Equal("EndLevel", Scene);
 
-        // A worn-out hunter (aim 80% of energy + 5) drawing on a crack shot (bounty Aim 3) gets shot.
-        sfc = Hunt(0, () => Globals.PlayerAim = 0, bountyAim: 3);
+        // A worn-out hunter (aim 80% of energy + 5) drawing on a crack shot (bounty Aim 3) with a bad gun gets shot.
+        // Each side's reload sound plays through once its clip is empty: the outlaw's after one shot, the hunter's after six.
+        sfc = Hunt(0, () => { Globals.PlayerAim = 0; Globals.Bounties[0].Trait = "Bad gun"; }, bountyAim: 3);
+        c = sfc.Confrontation;
+        (c.PlayerAudioReload, c.BountyAudioReload) = (new AudioClip(), new AudioClip());
         sfc.Player.Energy = 3;
         Corner(sfc);
         Assert.InRange(sfc.Player.Aim, 5, 8);
         Assert.InRange(sfc.Bounty.Aim, 80, 99);
         sfc.BountyDraw();
         Assert.Equal("Draw", sfc.Confrontation.Mode);
+        foreach (var (side, reload) in new[] { (1, c.BountyAudioReload), (0, c.PlayerAudioReload) })
+        {
+            var gun = c.GunfirePoint[side].GetChild(0).GetComponent<AudioSource>();
+            for (int i = 0; i < 400 && gun.clip != reload; i++)
+                Host.Frame(0.05f);
+            Assert.True(gun.isPlaying);
+            gun.time = 0.5f;
+            Host.Frame(0.05f);
+            Assert.Equal(0.5f, gun.time);
+        }
         PlayOut();
         Assert.Equal(State.GotShot, Globals.CurrentState);
         Assert.Equal("EndLevel", Scene);
