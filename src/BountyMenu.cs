@@ -36,7 +36,9 @@ public class BountyMenu : MonoBehaviour
                 {
                     print(Globals.AvailableBounties[i].CurrentAppearance);
                 }
-                for (int i = 0; i < availMax; i++)
+                // Only as many are drawn as those entries have offers left.
+                int drawable = Globals.AvailableBounties.GetRange(0, availMax).FindAll(b => b.CurrentAppearance < b.MaxAppearances).Count;
+                for (int i = 0; i < drawable; i++)
                 {
                     int randI = Random.Range(0, availMax);
                     while (Globals.CurrentBounties.Contains(Globals.AvailableBounties[randI].id) || Globals.AvailableBounties[randI].CurrentAppearance >= Globals.AvailableBounties[randI].MaxAppearances)
@@ -241,7 +243,7 @@ public class BountyMenu : MonoBehaviour
             {
                 Speed = GlobFunc.LocString("Agency/InfoSpeedFast");
             }
-            if (Globals.Bounties[Globals.CurrentBounties[i]].FleeSpeed > 0.61 && Globals.Bounties[Globals.CurrentBounties[i]].FleeSpeed <= 0.71f)
+            if (Globals.Bounties[Globals.CurrentBounties[i]].FleeSpeed > 0.61f && Globals.Bounties[Globals.CurrentBounties[i]].FleeSpeed <= 0.71f)
             {
                 Speed =  GlobFunc.LocString("Agency/InfoSpeedVeryFast");
             }

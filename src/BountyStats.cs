@@ -48,7 +48,7 @@ public class BountyStats : MonoBehaviour
         {
             Speed = GlobFunc.LocString("Agency/InfoSpeedFast");
         }
-        if (Globals.Bounties[Globals.ActiveBounty].FleeSpeed > 0.61 && Globals.Bounties[Globals.ActiveBounty].FleeSpeed <= 0.71f)
+        if (Globals.Bounties[Globals.ActiveBounty].FleeSpeed > 0.61f && Globals.Bounties[Globals.ActiveBounty].FleeSpeed <= 0.71f)
         {
             Speed = GlobFunc.LocString("Agency/InfoSpeedVeryFast");
         }

@@ -114,7 +114,7 @@ public class Calendar : MonoBehaviour
                 DebtTxt.text = GlobFunc.LocString("Calendar/Debt").ToUpper() + ": $" + BudAmount.ToString() + " / $" + MonthDebt.ToString();
                 // Bar width is budget divided by this month's debt, scaled to 400 and capped; e.g.
                 // 1500 of 3000 gives 200.
-                DebtProg.sizeDelta = new Vector2(Mathf.Clamp((Globals.TotalBudget / MonthDebt) * 400, 0, 400), 30);
+                DebtProg.sizeDelta = new Vector2(Mathf.Clamp((BudAmount / MonthDebt) * 400, 0, 400), 30);
             }
             
         }

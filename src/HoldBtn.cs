@@ -32,13 +32,13 @@ public class HoldBtn : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             else
             {
                 UE_Hold.Invoke();
+                HoldTimer = HoldTimeMax;
                 // Gap steps down by 0.1 from 0.25 to 0.15, then by 0.01 until it is no more than
                 // 0.011, e.g. 0.25, 0.15, 0.14 and so on.
                 if (HoldTimeMax > 0.15f)
                     HoldTimeMax -= 0.1f;
                 else if (HoldTimeMax > 0.011f)
                     HoldTimeMax -= 0.01f;
-                HoldTimer = HoldTimeMax;
             }
         }
     }

@@ -87,7 +87,7 @@ public class MenuInteract : MonoBehaviour
                         else
                             SetIndicatorPos(IndNum - 1);
                     }
-                    else if (NavDir == "left" && ButtonsParent.Length == 0)
+                    else if (NavDir == "left" && ButtonsParent.Length == 1)
                     {
                         if (ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_Less.GetPersistentEventCount() != 0)
                         {
@@ -95,7 +95,7 @@ public class MenuInteract : MonoBehaviour
                             ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_Less.Invoke();
                         }
                     }
-                    else if (NavDir == "right" && ButtonsParent.Length == 0)
+                    else if (NavDir == "right" && ButtonsParent.Length == 1)
                     {
                         if (ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_More.GetPersistentEventCount() != 0)
                         {
@@ -151,10 +151,11 @@ public class MenuInteract : MonoBehaviour
                         ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_Less.Invoke();
                         Audio_Up.Play();
                     }
-                    else
+                    else if (ButtonsParent[Mathf.Clamp(ButtonsCollumn - 1, 0, ButtonsParent.Length)].transform.childCount >= IndNum + 1)
                     {
                         // Left first tries the item's UE_Less, and only without listeners moves
-                        // one column left, not below 0.
+                        // one column left, not below 0, to a column with enough children to hold
+                        // the current row.
                         ButtonsCollumn = Mathf.Clamp(ButtonsCollumn - 1, 0, ButtonsParent.Length);
                         SetIndicatorPos(IndNum);
                     }
@@ -230,13 +231,12 @@ public class MenuInteract : MonoBehaviour
     {
         if (ButtonsParent[ButtonsCollumn].transform.childCount != 1) //Deathtry fix
         {
-            // Moving down tells the item above the new one that hover ended; moving up tells the
-            // item below.
+            // Moving tells the item selected until now that hover ended, also when wrapping around.
             if (i > IndNum)
             {
                 Audio_Down.Play();
-                if (ButtonsParent[ButtonsCollumn].transform.GetChild(i - 1) != null && ButtonsParent[ButtonsCollumn].transform.GetChild(i - 1).GetComponent<HoverCode>().UE_HoverExit != null)
-                    ButtonsParent[ButtonsCollumn].transform.GetChild(i - 1).GetComponent<HoverCode>().UE_HoverExit.Invoke();
+                if (ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum) != null && ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_HoverExit != null)
+                    ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_HoverExit.Invoke();
 
                 if (ButtonsParent[ButtonsCollumn].transform.GetChild(i) != null)
                     IndNum = i;
@@ -246,8 +246,8 @@ public class MenuInteract : MonoBehaviour
             if (i < IndNum)
             {
                 Audio_Up.Play();
-                if (ButtonsParent[ButtonsCollumn].transform.GetChild(i + 1) != null && ButtonsParent[ButtonsCollumn].transform.GetChild(i + 1).GetComponent<HoverCode>().UE_HoverExit != null)
-                    ButtonsParent[ButtonsCollumn].transform.GetChild(i + 1).GetComponent<HoverCode>().UE_HoverExit.Invoke();
+                if (ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum) != null && ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_HoverExit != null)
+                    ButtonsParent[ButtonsCollumn].transform.GetChild(IndNum).GetComponent<HoverCode>().UE_HoverExit.Invoke();
 
                 if (ButtonsParent[ButtonsCollumn].transform.GetChild(i) != null)
                     IndNum = i;

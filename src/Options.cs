@@ -317,7 +317,7 @@ public class Options : MonoBehaviour
         btnResolution.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "< " + Reso[i].x + " x " + Reso[i].y + " >";
         // The current fullscreen state is passed on, so changing size does not toggle fullscreen.
         Screen.SetResolution((int)Reso[i].x, (int)Reso[i].y, Screen.fullScreen);
-        print("width: " + Screen.resolutions[i].width + " | height: " + Screen.resolutions[i].height + " | fullscreen: " + Screen.fullScreen+ " | refreshrate: " + Screen.resolutions[i].refreshRateRatio + " | Application.targetFrameRate: " + Application.targetFrameRate);
+        print("width: " + Reso[i].x + " | height: " + Reso[i].y + " | fullscreen: " + Screen.fullScreen+ " | refreshrate: " + Screen.resolutions[i].refreshRateRatio + " | Application.targetFrameRate: " + Application.targetFrameRate);
     }
     public void Fullscreen()
     {

@@ -137,7 +137,7 @@ public class SecretMap : MonoBehaviour
                 ActivePiece.anchoredPosition = new Vector2(Mathf.Clamp(ActivePiece.anchoredPosition.x, -200, 200), Mathf.Clamp(ActivePiece.anchoredPosition.y, -70, 70));
 
                 //automatically place the piece if it is close to the correct spot
-                if (ActivePiece.eulerAngles.z > -1 && ActivePiece.eulerAngles.z < 1)  //check its rotation matches
+                if (ActivePiece.eulerAngles.z < 1 || ActivePiece.eulerAngles.z > 359)  //check its rotation matches
                     if (Vector2.Distance(ActivePiece.anchoredPosition, PiecePos[Globals.SecretMapPlaced].GetComponent<RectTransform>().anchoredPosition) < 4)  //check its position matches
                         PlacePiece();  //place the piece and wrap it up
             }

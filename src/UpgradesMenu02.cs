@@ -27,8 +27,7 @@ public class UpgradesMenu02 : MonoBehaviour
     public GameObject SpeedCurrent; public GameObject PerceptionCurrent; public GameObject AimCurrent; public GameObject NegotiationCurrent;
     public GameObject[] SpeedBtns; public GameObject[] PerceptionBtns; public GameObject[] AimBtns; public GameObject[] NegotiationBtns;
     /// <summary>
-    /// Shared by ShowInfo and the purchase methods, and overwritten by UpdateStats' loop, so it
-    /// holds the price for whichever of them ran last.
+    /// The price of the level ShowInfo selected, which the purchase methods charge.
     /// </summary>
     int Price;
     public RectTransform PlayerLvl; public Transform PlayerLvlNums;
@@ -65,6 +64,8 @@ public class UpgradesMenu02 : MonoBehaviour
     public void UpdateStats(bool Save = true)
     {
         AvailableUpgrades = 0;
+        // The loop below prices every level in this local, so the selected level's price stays.
+        int Price;
 
         // The level marker moves to the x position for the skill's level and keeps its own y.
         SpeedCurrent.GetComponent<RectTransform>().anchoredPosition = 

@@ -312,6 +312,8 @@ public class AgencyTests : TestScene
         u.SpeedBtns[2].GetComponent<HoverCode>().UE_Hover.Invoke();
         Assert.Equal("Speed Lvl 2   (<color=#614750>100 XP</color>)", u.InfoHeader.text);
         Assert.Equal("Your horse rides faster.", u.InfoText.text);
+        // The selected level keeps its price while the grid is priced again (here by a cheat).
+        Type("perkmeup");
         u.SpeedBtns[2].GetComponent<HoverCode>().UE_Click.Invoke();
         Assert.Equal((150, 2f, 5), (Globals.XP, Globals.PlayerSpeed, Globals.PlayerLvl));
         Assert.Equal((150, 2f), Saved(() => (Globals.XP, Globals.PlayerSpeed)));

@@ -7,9 +7,9 @@ using Xunit;
 
 public class MenuTests : TestScene
 {
-    static readonly List<string> Log = new List<string>();
+    static readonly List<string> Log = new List<string>(), Exits = new List<string>();
 
-    /// <summary>A menu of twelve items, 50 apart, each logging its click; Escape logs "back".</summary>
+    /// <summary>A menu of twelve items, 50 apart, each logging its click, and its hover's end in Exits; Escape logs "back".</summary>
     internal static void Nav()
     {
         var menu = Scenes.MenuWithButtons("NavCanvas", out Transform buttons);
@@ -17,8 +17,22 @@ public class MenuTests : TestScene
         for (int i = 0; i < 12; i++)
         {
             string name = "Item" + i;
-            Scenes.Button(name, buttons, () => Log.Add(name)).transform.localPosition = new Vector3(0, -50 * i, 0);
+            var item = Scenes.Button(name, buttons, () => Log.Add(name));
+            item.transform.localPosition = new Vector3(0, -50 * i, 0);
+            item.UE_HoverExit.AddPersistentListener(() => Exits.Add(name));
         }
+    }
+
+    /// <summary>A menu of two columns, "Short" of two items and "Long" of four.</summary>
+    internal static void Columns()
+    {
+        var g = Scenes.Make("ColumnsCanvas", null, typeof(MenuInteract));
+        Scenes.Make("SelectIndicator", g.transform);
+        var menu = g.GetComponent<MenuInteract>();
+        menu.ButtonsParent = new[] { Scenes.Make("Short", g.transform), Scenes.Make("Long", g.transform) };
+        for (int c = 0; c < 2; c++)
+            for (int i = 0; i < 2 + 2 * c; i++)
+                Scenes.Button("Item" + i, menu.ButtonsParent[c].transform);
     }
 
     /// <summary>A HoldBtn logging "hold" and a ProgressBtn logging "done", 200 wide.</summary>
@@ -55,7 +69,9 @@ public class MenuTests : TestScene
     public MenuTests()
     {
         Log.Clear();
+        Exits.Clear();
         Scenes.Builders["Nav"] = Nav;
+        Scenes.Builders["Columns"] = Columns;
         Scenes.Builders["Hold"] = Hold;
         Scenes.Builders["Controls"] = Controls;
     }
@@ -86,6 +102,8 @@ public class MenuTests : TestScene
         Assert.Equal(11, menu.IndNum);
         Tap(KeyCode.DownArrow);
         Assert.Equal(0, menu.IndNum);
+        // The item left, also when wrapping around, is told its hover ended.
+        Assert.Equal(new[] { "Item0", "Item1", "Item0", "Item11" }, Exits);
         Gamepad(InputControlType.LeftStickDown);
         Assert.Equal(1, menu.IndNum);
 
@@ -108,6 +126,21 @@ public class MenuTests : TestScene
         Standard.ins.MBP.BtnsAdd("Next");
         Standard.ins.MBP.BtnsRemove("Back");
         Assert.True(Shown("Select") && !Shown("Back") && Shown("Next"));
+
+        // Left and right move between columns only to a row the other column has.
+        Open("Columns");
+        menu = GameObject.Find("ColumnsCanvas").GetComponent<MenuInteract>();
+        Tap(KeyCode.RightArrow);
+        for (int i = 0; i < 3; i++)
+            Tap(KeyCode.DownArrow);
+        Tap(KeyCode.LeftArrow);
+        Assert.Equal((1, 3), (menu.ButtonsCollumn, menu.IndNum));
+        Tap(KeyCode.UpArrow);
+        Tap(KeyCode.UpArrow);
+        Tap(KeyCode.LeftArrow);
+        Assert.Equal((0, 1), (menu.ButtonsCollumn, menu.IndNum));
+        Tap(KeyCode.RightArrow);
+        Assert.Equal((1, 1), (menu.ButtonsCollumn, menu.IndNum));
     }
 
     [Fact]
@@ -118,15 +151,15 @@ public class MenuTests : TestScene
         hold.OnPointerDown(null);
         Host.Frame();
         Assert.Single(Log);
-        // Gaps of 0.15, 0.14, 0.13 ... s: five more in the next 0.8 s (0.25 s gaps would give three).
+        // Gaps of 0.25, then 0.15, 0.14, 0.13 ... s: four more in the next 0.8 s (gaps from 0.15 on would give five).
         Host.Run(0.8f);
-        Assert.Equal(6, Log.Count);
+        Assert.Equal(5, Log.Count);
         hold.OnPointerUp(null);
         Host.Run(0.5f);
-        Assert.Equal(6, Log.Count);
+        Assert.Equal(5, Log.Count);
         hold.OnPointerDown(null);
         Host.Frame();
-        Assert.Equal(7, Log.Count);
+        Assert.Equal(6, Log.Count);
         hold.OnPointerUp(null);
         Log.Clear();
 
