@@ -41,14 +41,15 @@ public class OccuranceCode : MonoBehaviour
         }
 
 
+        bool Unavailable(int i) => Occuraces[i].Chapter != 1 || ExperiencedAlready.Contains(i) || (Occuraces[i].ItemPickup && Globals.Inventory.Count == Globals.InventorySize);
         //Once none is left to pick, every occurance can happen again.
-        if (Occuraces.TrueForAll(o => o.Chapter != 1 || ExperiencedAlready.Contains(o.NumberInList) || (o.ItemPickup && Globals.Inventory.Count == Globals.InventorySize)))
+        if (Occuraces.TrueForAll(o => Unavailable(o.NumberInList)))
         {
             ExperiencedAlready.Clear();
         }
         //Pick random occurance out of the available ones.
         int n = Random.Range(0, Occuraces.Count);
-        while (Occuraces[n].Chapter != 1 || ExperiencedAlready.Contains(n) || (Occuraces[n].ItemPickup && Globals.Inventory.Count == Globals.InventorySize))
+        while (Unavailable(n))
         {
             n = Random.Range(0, Occuraces.Count);
         }
